@@ -7,6 +7,8 @@ using DORDERIX_LedSDKLib;
 using AsynchronousSocket;
 using System.Net;
 using System.Net.Sockets;
+using System.IO;
+using System.Text;
 using Timer = System.Windows.Forms.Timer;
 
 namespace SerialPortTerminal
@@ -26,7 +28,7 @@ namespace SerialPortTerminal
 
             // The reply has already been judged successful by the caller, so the shared result is
             // marked OK before parsing.
-            dorderix_sys_synch_obj = ISP_ErrorCode.ALLOK;
+            dorderix_sys_synch_obj = DORDERIX_ErrorCode.ALLOK;
             switch (icommand)
             {
                 case DORDERIXCommand.DORDERIX_CMD_CHECK_DEVICE:
@@ -324,7 +326,7 @@ namespace SerialPortTerminal
                     }
                     else
                     {
-                        FrameData.dorderix_size = (UInt32)(data.Length);
+                        FrameData.dorderix_size = (UInt32)Math.Min(data_length, IAP_MaxFirmwarePackSize);
                     }
                     // Only the final chunk can be shorter than the pack size. After it,
                     // data_length is 0, which matches the loop ending at the packet count.
@@ -359,7 +361,7 @@ namespace SerialPortTerminal
                         Application.DoEvents();
                     }
                     ONOFFRespondTimer(false);
-                    dorderix_sys_synch_obj.Equals(ISP_ErrorCode.ALLOK);//debug
+                    dorderix_sys_synch_obj.Equals(DORDERIX_ErrorCode.ALLOK);//debug
 
                 }
             }
@@ -487,7 +489,7 @@ namespace SerialPortTerminal
 
                 // Only an OK result is logged and parsed. Any other result returns false without
                 // touching the device data.
-                if (dorderix_sys_synch_obj.Equals(ISP_ErrorCode.ALLOK))
+                if (dorderix_sys_synch_obj.Equals(DORDERIX_ErrorCode.ALLOK))
                 {
                     RecvDataLog(dorderix_sys_synch_obj, DORDERIX_RCV_FrameData.dorderix_DataBuffer, act);
 
@@ -844,6 +846,203 @@ namespace SerialPortTerminal
         }
 
         #endregion
+        #endregion
+
+        #region 窗体与通讯
+        private const int MaxReceveDataBufferLength = 256;
+        private const int IAP_MaxFirmwarePackSize = 1024;
+        private devicepar[] displaydeviceinfo = new devicepar[256];
+        private int device_index = 0;
+        private int subindex = 0;
+        private DORDERIX_FrameData DORDERIX_RCV_FrameData = new DORDERIX_FrameData();
+        private volatile bool dorderix_sys_synch_flag = false;
+        private object dorderix_sys_synch_obj = DORDERIX_ErrorCode.TimeOut;
+        private AsynchronousClient mClientSocket;
+
+        public frmTerminal()
+        {
+            InitializeComponent();
+            cmbPortName.Items.AddRange(SerialPort.GetPortNames());
+            foreach (DORDERIXCommand cmd in Enum.GetValues(typeof(DORDERIXCommand)))
+            {
+                cmbCommand.Items.Add(cmd);
+            }
+            cB_DORDERIX_Port.SelectedIndex = 1;
+            cmbCommand.SelectedIndex = cmbAreaType.SelectedIndex = cmbColor.SelectedIndex = cmbAction.SelectedIndex = cmbFont.SelectedIndex = 0;
+        }
+
+        private void SetMyTextBoxValue(string text)
+        {
+            if (rtfTerminal.InvokeRequired)
+            {
+                rtfTerminal.Invoke(new Action<string>(SetMyTextBoxValue), text);
+            }
+            else
+            {
+                rtfTerminal.AppendText(text + Environment.NewLine);
+            }
+        }
+
+        private void OpenPort()
+        {
+            comport.PortName = cmbPortName.Text;
+            comport.BaudRate = Convert.ToInt32(cmbBaudRate.Text);
+            comport.Open();
+        }
+
+        //Mono 不触发 DataReceived，串口应答由定时器查询
+        private void tmrComPoll_Tick(object sender, EventArgs e)
+        {
+            byte[] rData = null;
+            while (comport.IsOpen && comport.BytesToRead > 0)
+            {
+                DORDERIX_ReceviceProtocolDataDecode(ref rData);
+            }
+        }
+
+        private void mClientTCPIPConnectServer(IPAddress ip, int iPortNo)
+        {
+            IPEndPoint remote = new IPEndPoint(ip, iPortNo);
+            if (mClientSocket != null && mClientSocket.IsConnected && mClientSocket.RemoteEndPoint.Equals(remote))
+            {
+                return;
+            }
+            if (mClientSocket != null)
+            {
+                mClientSocket.Close();
+            }
+            mClientSocket = new AsynchronousClient(remote);
+            mClientSocket.DataReceived += DORDERIX_NetDataReceived;
+        }
+
+        private void mClientTCPIPSendData(byte[] data)
+        {
+            mClientSocket.Send(data, 2000);
+        }
+
+        private void udp_send(byte[] data)
+        {
+            UdpClient udp = new UdpClient();
+            udp.Client.ReceiveTimeout = 2000;
+            udp.Send(data, data.Length, txtIP.Text, 10000);
+            new Thread(() =>
+            {
+                try
+                {
+                    IPEndPoint remote = null;
+                    DORDERIX_NetDataReceived(udp.Receive(ref remote));
+                }
+                catch (Exception) { }
+                udp.Close();
+            }) { IsBackground = true }.Start();
+        }
+
+        //TCP/IP 与 UDP 的应答
+        private void DORDERIX_NetDataReceived(byte[] data)
+        {
+            DORDERIX_RCV_FrameData.dorderix_FramePrase(data);
+            SetMyTextBoxValue("<接收> [" + data.Length.ToString() + "]" + Environment.NewLine + BitConverter.ToString(data).Replace('-', ' '));
+            if (DORDERIX_RCV_FrameData.dorderix_ErrorCode == DORDERIX_ErrorCode.ALLOK)
+            {
+                dorderix_sys_synch_obj = DORDERIX_ErrorCode.ALLOK;
+                dorderix_sys_synch_flag = true;
+            }
+        }
+
+        private void ONOFFRespondTimer(bool on)
+        {
+            tmrRespond.Enabled = on;
+        }
+
+        private void tmrRespond_Tick(object sender, EventArgs e)
+        {
+            tmrRespond.Stop();
+            dorderix_sys_synch_obj = DORDERIX_ErrorCode.TimeOut;
+            SetMyTextBoxValue("应答超时");
+            dorderix_sys_synch_flag = true;
+        }
+
+        private void RecvDataLog(object result, byte[] data, ShowAction act)
+        {
+            SetMyTextBoxValue("<" + result.ToString() + "> [" + data.Length.ToString() + "]" + Environment.NewLine + BitConverter.ToString(data).Replace('-', ' '));
+        }
+
+        private void DeviceConfigScanListConfig(byte scantype)
+        {
+            listBox_ScanType.SelectedIndex = scantype;
+        }
+
+        private static byte[] HexTextToBytes(string text)
+        {
+            string hex = text.Replace(" ", "");
+            byte[] ret = new byte[hex.Length / 2];
+            for (int i = 0; i < ret.Length; i++)
+            {
+                ret[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            }
+            return ret;
+        }
+
+        private void btnQuery_Click(object sender, EventArgs e)
+        {
+            device_index = listView_Devicelist.Items.Count;
+            DORDERIX_DataSend(ControlPortValue(), IPAddress.Parse(txtIP.Text), 10000, ShowAction.SHOW_LOG, 2000, DORDERIXCommand.DORDERIX_CMD_CHECK_DEVICE, 0, 0, 0, null);
+        }
+
+        private void btnSendCmd_Click(object sender, EventArgs e)
+        {
+            byte[] data = HexTextToBytes(txtSendData.Text);
+            DORDERIX_DeviceListDataSend(ShowAction.SHOW_LOG, 2000, (DORDERIXCommand)cmbCommand.SelectedItem, 0, data.Length, 0, data);
+        }
+
+        private void btnSend_Click(object sender, EventArgs e)
+        {
+            DORDERIX_DeviceListDataSend(ShowAction.SHOW_LOG, 2000, HexTextToBytes(txtSendData.Text));
+        }
+
+        private void btnSendDirect_Click(object sender, EventArgs e)
+        {
+            TCPSendDataToServer(IPAddress.Parse(txtIP.Text), 10000, HexTextToBytes(txtSendData.Text));
+        }
+
+        private void btnSendProgram_Click(object sender, EventArgs e)
+        {
+            Encoding gb2312 = Encoding.GetEncoding(936);
+            byte areanum = (byte)(txtVoice.Text.Length > 0 ? 2 : 1);
+            byte[] program = null;
+            //区域为第一个勾选屏的整屏
+            AREA area = new AREA();
+            if (listView_Devicelist.CheckedIndices.Count > 0)
+            {
+                area.w = displaydeviceinfo[listView_Devicelist.CheckedIndices[0]].DisplayWidth;
+                area.h = displaydeviceinfo[listView_Devicelist.CheckedIndices[0]].DisplayHeight;
+            }
+            byte[] textarea = MessageTextAreaData(1, ControlTypeToAreaType((byte)cmbAreaType.SelectedIndex), area,
+                ControlTypeToColor((byte)cmbColor.SelectedIndex), ControlTypeToAction((byte)cmbAction.SelectedIndex),
+                (byte)numSpeed.Value, (byte)numHoldTime.Value, ControlTypeToFont((byte)cmbFont.SelectedIndex), gb2312.GetBytes(txtMessage.Text));
+            AddAreaInfoToProgram(1, 1, areanum, ref program, textarea);
+            if (txtVoice.Text.Length > 0)
+            {
+                AddAreaInfoToProgram(1, 1, areanum, ref program, MessageVoiceTextAreaData(2, AREA_TYPE.AREA_VOICE, 0, 0, 1, gb2312.GetBytes(txtVoice.Text)));
+            }
+            DORDERIXCommand cmd = chkInstant.Checked ? DORDERIXCommand.DORDERIX_CMD_INT_MESSAGE : DORDERIXCommand.DORDERIX_CMD_GEN_MESSAGE;
+            DORDERIX_DeviceListDataSend(ShowAction.SHOW_LOG, 2000, cmd, 0, program.Length, 0, program);
+        }
+
+        private void btnSendFile_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            if (dialog.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            byte[] data = File.ReadAllBytes(dialog.FileName);
+            foreach (int i in listView_Devicelist.CheckedIndices)
+            {
+                IPAddress ip = IPAddress.Parse(listView_Devicelist.Items[i].SubItems[1].Text);
+                DORDERIX_PacketSend(DORDERIX_PORT.port_net_tcpip, ip, 10000, ShowAction.SHOW_LOG, 2000, (DORDERIXCommand)cmbCommand.SelectedItem, 0, data);
+            }
+        }
         #endregion
     }
 }
