@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using DORDERIX_LedSDKLib;
 using SerialPortTerminal;
@@ -142,5 +141,76 @@ public class WindowTests : IClassFixture<Cards>, IDisposable
 
         Assert.Contains("应答超时", Find<RichTextBox>("rtfTerminal").Text);
         Assert.Empty(Devices.Items);
+    }
+
+    [Fact]
+    public void SendCommandFramesTheDataAndShowsTheResult()
+    {
+        Query(1, "127.0.0.1");
+        cards.First.Next();
+        Find<ComboBox>("cmbCommand").SelectedItem = DORDERIXCommand.DORDERIX_CMD_TIME;
+        Find<TextBox>("txtSendData").Text = "01 02 03";
+        Find<Button>("btnSendCmd").PerformClick();
+
+        Assert.Equal("TCP frame cmd DORDERIX_CMD_TIME index 0 length 3 size 3 data 01 02 03", cards.First.Next());
+        Assert.Equal("校时成功", Status);
+    }
+
+    [Theory]
+    [InlineData("btnSend")]
+    [InlineData("btnSendDirect")]
+    public void SendRawBytesGoesUnframed(string button)
+    {
+        Query(1, "127.0.0.1");
+        cards.First.Next();
+        Find<TextBox>("txtSendData").Text = "0A0B 0C";
+        Find<Button>(button).PerformClick();
+
+        Assert.Equal("TCP raw 0A 0B 0C", cards.First.Next());
+    }
+
+    [Theory]
+    [InlineData(false, "DORDERIX_CMD_GEN_MESSAGE", "常规显示数据成功")]
+    [InlineData(true, "DORDERIX_CMD_INT_MESSAGE", "即时信息成功")]
+    public void SendProgramJoinsTheTextAndVoiceAreas(bool instant, string cmd, string status)
+    {
+        Query(1, "127.0.0.1");
+        cards.First.Next();
+        Find<TextBox>("txtMessage").Text = "你好";
+        Find<ComboBox>("cmbColor").SelectedIndex = 2;
+        Find<TextBox>("txtVoice").Text = "欢迎";
+        Find<CheckBox>("chkInstant").Checked = instant;
+        Find<Button>("btnSendProgram").PerformClick();
+
+        string line = cards.First.Next();
+        Assert.StartsWith("TCP frame cmd " + cmd + " index 0 length 85 size 85", line);
+        byte[] program = DataOf(line);
+        Assert.Equal(new byte[] { 1, 1, 84, 0, 0, 0, 2 }, program.Take(7));
+        // the text area: the whole 128 x 32 screen, yellow, then its GB2312 text
+        Assert.Equal(new byte[] { 1, 30, 0, 0, 0, (byte)AREA_TYPE.AREA_TXT, 0, 0, 0, 0, 128, 0, 32, 0, (byte)COLOR.YELLOW }, program.Skip(25).Take(15));
+        Assert.Equal(new byte[] { 4, 0, 0, 0, 0xC4, 0xE3, 0xBA, 0xC3 }, program.Skip(47).Take(8));
+        // the voice area, played once
+        Assert.Equal(new byte[] { 2, 30, 0, 0, 0, (byte)AREA_TYPE.AREA_VOICE }, program.Skip(55).Take(6));
+        Assert.Equal(new byte[] { 1, 4, 0, 0, 0, 0xBB, 0xB6, 0xD3, 0xAD }, program.Skip(76));
+        Assert.Equal(status, Status);
+    }
+
+    [Fact]
+    public void SendFileGoesInPacketsOfTheMaximumSize()
+    {
+        Query(1, "127.0.0.1");
+        cards.First.Next();
+        byte[] file = Enumerable.Range(0, 2500).Select(i => (byte)(i * 7)).ToArray();
+        typeof(frmTerminal).GetMethod("DORDERIX_PacketSend", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] {
+            DORDERIX_PORT.port_net_tcpip, System.Net.IPAddress.Loopback, 10000, ShowAction.SHOW_LOG, 2000,
+            DORDERIXCommand.DORDERIX_CMD_FIRMWARE_UPDATE, (byte)0, file });
+
+        foreach (int index in new[] { 0, 1, 2 })
+        {
+            int size = index < 2 ? 1024 : 452;
+            string line = cards.First.Next();
+            Assert.StartsWith("TCP frame cmd DORDERIX_CMD_FIRMWARE_UPDATE index " + index + " length 2500 size " + size + " data", line);
+            Assert.Equal(file.Skip(index * 1024).Take(size), DataOf(line));
+        }
     }
 }
