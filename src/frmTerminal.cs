@@ -856,7 +856,7 @@ namespace SerialPortTerminal
         private int subindex = 0;
         private DORDERIX_FrameData DORDERIX_RCV_FrameData = new DORDERIX_FrameData();
         private volatile bool dorderix_sys_synch_flag = false;
-        private object dorderix_sys_synch_obj = DORDERIX_ErrorCode.TimeOut;
+        private object dorderix_sys_synch_obj;
         private AsynchronousClient mClientSocket;
 
         public frmTerminal()
