@@ -361,17 +361,20 @@ namespace SerialPortTerminal
                         Application.DoEvents();
                     }
                     ONOFFRespondTimer(false);
-                    dorderix_sys_synch_obj.Equals(DORDERIX_ErrorCode.ALLOK);//debug
+                    if (!dorderix_sys_synch_obj.Equals(DORDERIX_ErrorCode.ALLOK))
+                    {
+                        return false;
+                    }
 
                 }
             }
             catch
             {
-
+                return false;
             }
 
-            // Always reports success. Exceptions inside the loop end the transfer without any
-            // signal to the caller.
+            // Reports success only when every packet was acknowledged. A missing or failed
+            // acknowledgement, or an exception inside the loop, ends the transfer with false.
             return true;
         }
         #endregion

@@ -3,6 +3,8 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using DORDERIX_LedSDKLib;
@@ -201,9 +203,7 @@ public class WindowTests : IClassFixture<Cards>, IDisposable
         Query(1, "127.0.0.1");
         cards.First.Next();
         byte[] file = Enumerable.Range(0, 2500).Select(i => (byte)(i * 7)).ToArray();
-        typeof(frmTerminal).GetMethod("DORDERIX_PacketSend", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] {
-            DORDERIX_PORT.port_net_tcpip, System.Net.IPAddress.Loopback, 10000, ShowAction.SHOW_LOG, 2000,
-            DORDERIXCommand.DORDERIX_CMD_FIRMWARE_UPDATE, (byte)0, file });
+        Assert.True(SendFile(IPAddress.Loopback, file));
 
         foreach (int index in new[] { 0, 1, 2 })
         {
@@ -212,5 +212,27 @@ public class WindowTests : IClassFixture<Cards>, IDisposable
             Assert.StartsWith("TCP frame cmd DORDERIX_CMD_FIRMWARE_UPDATE index " + index + " length 2500 size " + size + " data", line);
             Assert.Equal(file.Skip(index * 1024).Take(size), DataOf(line));
         }
+    }
+
+    [Fact]
+    public void SendFileStopsAtAPacketThatIsNotAcknowledged()
+    {
+        TcpListener silentCard = new TcpListener(IPAddress.Parse("127.0.0.3"), 10000);
+        silentCard.Start();
+        try
+        {
+            Assert.False(SendFile(IPAddress.Parse("127.0.0.3"), new byte[2500]));
+            Assert.Equal(DORDERIX_FrameData.HeadLength + 1024 + 1, silentCard.AcceptSocket().Available);
+        }
+        finally
+        {
+            silentCard.Stop();
+        }
+    }
+
+    private bool SendFile(IPAddress ip, byte[] file)
+    {
+        return (bool)typeof(frmTerminal).GetMethod("DORDERIX_PacketSend", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] {
+            DORDERIX_PORT.port_net_tcpip, ip, 10000, ShowAction.SHOW_LOG, 2000, DORDERIXCommand.DORDERIX_CMD_FIRMWARE_UPDATE, (byte)0, file });
     }
 }
