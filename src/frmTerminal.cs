@@ -41,21 +41,21 @@ namespace SerialPortTerminal
                     displaydeviceinfo[device_index].deviceindex = device_index;
                     // Multi-byte fields are little-endian. For example, bytes 0x40 0x01 give
                     // 0x0140 = 320 pixels.
-                    displaydeviceinfo[device_index].DisplayWidth = (UInt16)(ibuf[index] + ((UInt16)ibuf[index + 1] << 8));
+                    displaydeviceinfo[device_index].DisplayWidth = (UInt16)(ibuf[index] + (ibuf[index + 1] << 8));
                     index += 2;
-                    displaydeviceinfo[device_index].DisplayHeight = (UInt16)(ibuf[index] + ((UInt16)ibuf[index + 1] << 8));
+                    displaydeviceinfo[device_index].DisplayHeight = (UInt16)(ibuf[index] + (ibuf[index + 1] << 8));
                     index += 2;
-                    displaydeviceinfo[device_index].DisplayColor = (byte)ibuf[index++];
+                    displaydeviceinfo[device_index].DisplayColor = ibuf[index++];
                     // One byte after the colour is skipped unread, so the offsets below stay
                     // aligned with the reply layout.
                     index++;
-                    displaydeviceinfo[device_index].OEType = (byte)ibuf[index++];
-                    displaydeviceinfo[device_index].DataType = (byte)ibuf[index++];
+                    displaydeviceinfo[device_index].OEType = ibuf[index++];
+                    displaydeviceinfo[device_index].DataType = ibuf[index++];
                     index += 2;//保留
-                    displaydeviceinfo[device_index].USARTBaudrate = (byte)ibuf[index++];
-                    displaydeviceinfo[device_index].RS485ID = (byte)ibuf[index++];
+                    displaydeviceinfo[device_index].USARTBaudrate = ibuf[index++];
+                    displaydeviceinfo[device_index].RS485ID = ibuf[index++];
                     index += 2;//保留
-                    displaydeviceinfo[device_index].ScanType = (byte)ibuf[index++];
+                    displaydeviceinfo[device_index].ScanType = ibuf[index++];
                     try
                     {
                         // Runs on the UI thread, because this parser can be reached from the reply
@@ -63,7 +63,7 @@ namespace SerialPortTerminal
                         // parsing continues.
                         this.listBox_ScanType.Invoke(new EventHandler((o, ea) =>
                         {
-                            this.DeviceConfigScanListConfig((byte)this.displaydeviceinfo[device_index].ScanType);
+                            this.DeviceConfigScanListConfig(this.displaydeviceinfo[device_index].ScanType);
                         }));
                     }
                     catch { }
@@ -197,7 +197,7 @@ namespace SerialPortTerminal
             Thread.Sleep(300);
             // A reply larger than the receive buffer is rejected before any read, so Read cannot
             // overrun rbuf.
-            if (comport.BytesToRead > (rbuf).Length)
+            if (comport.BytesToRead > rbuf.Length)
             {
                 return DORDERIX_ErrorCode.FrameLengthError;
             }
@@ -590,7 +590,7 @@ namespace SerialPortTerminal
             byte[] ret = new byte[data.Length + 26];
             Array.Clear(ret, 0, ret.Length);
             int index = 0;
-            ret[index++] = (byte)item;//program_item;   
+            ret[index++] = item;//program_item;   
             // The length field counts the header too. For example, 10 data bytes give 36, written
             // as 24 00 00 00.
             ret[index++] = (byte)(ret.Length);//program_item_length;           
@@ -609,12 +609,12 @@ namespace SerialPortTerminal
             ret[index++] = (byte)(area.h >> 8);
             ret[index++] = (byte)color;//program_color;
 
-            ret[index++] = (byte)0;//program_back_color;
-            ret[index++] = (byte)0;
+            ret[index++] = 0;//program_back_color;
+            ret[index++] = 0;
             ret[index++] = (byte)action;//program_action;
-            ret[index++] = (byte)0;
-            ret[index++] = (byte)speed;//program_speed;
-            ret[index++] = (byte)hold_time;//program_hold_time;
+            ret[index++] = 0;
+            ret[index++] = speed;//program_speed;
+            ret[index++] = hold_time;//program_hold_time;
             ret[index++] = (byte)font;//program_font;
 
             ret[index++] = (byte)(data.Length);//data_size;           
@@ -633,7 +633,7 @@ namespace SerialPortTerminal
             byte[] ret = new byte[data.Length + 26];
             Array.Clear(ret, 0, ret.Length);
             int index = 0;
-            ret[index++] = (byte)item;//program_item;   
+            ret[index++] = item;//program_item;   
             ret[index++] = (byte)(ret.Length);//program_item_length;           
             ret[index++] = (byte)(ret.Length >> 8);
             ret[index++] = (byte)(ret.Length >> 16);
@@ -641,23 +641,23 @@ namespace SerialPortTerminal
 
             ret[index++] = (byte)area_type;//program_area_type;
 
-            ret[index++] = (byte)0;//program_x;           
-            ret[index++] = (byte)0;
-            ret[index++] = (byte)0;//program_y;           
-            ret[index++] = (byte)0;
-            ret[index++] = (byte)0;//program_weight;           
-            ret[index++] = (byte)0;
-            ret[index++] = (byte)0;//program_height;           
-            ret[index++] = (byte)0;
-            ret[index++] = (byte)0;//program_color;
+            ret[index++] = 0;//program_x;           
+            ret[index++] = 0;
+            ret[index++] = 0;//program_y;           
+            ret[index++] = 0;
+            ret[index++] = 0;//program_weight;           
+            ret[index++] = 0;
+            ret[index++] = 0;//program_height;           
+            ret[index++] = 0;
+            ret[index++] = 0;//program_color;
 
-            ret[index++] = (byte)0;//program_back_color;
-            ret[index++] = (byte)controltype;
+            ret[index++] = 0;//program_back_color;
+            ret[index++] = controltype;
             ret[index++] = (byte)(delaytime);
             ret[index++] = (byte)(delaytime >> 8);
             ret[index++] = (byte)(delaytime >> 16);
             ret[index++] = (byte)(delaytime >> 24);
-            ret[index++] = (byte)(playtimes);
+            ret[index++] = playtimes;
 
             ret[index++] = (byte)(data.Length);//data_size;           
             ret[index++] = (byte)(data.Length >> 8);
@@ -691,15 +691,15 @@ namespace SerialPortTerminal
                 Array.Copy(newprogram, program, program.Length);
             }
             int programindex = 0;
-            program[programindex++] = (byte)programnum;
-            program[programindex++] = (byte)programitem;
+            program[programindex++] = programnum;
+            program[programindex++] = programitem;
             // The size field excludes the leading program-number byte. For example, a first
             // 36-byte area gives a 61-byte program with size 60.
             program[programindex++] = (byte)(program.Length - 1);//整个节目大小
             program[programindex++] = (byte)((program.Length - 1) >> 8);
             program[programindex++] = (byte)((program.Length - 1) >> 16);
             program[programindex++] = (byte)((program.Length - 1) >> 24);
-            program[programindex++] = (byte)programarea_num;
+            program[programindex++] = programarea_num;
             // Skips the 18 header bytes. They are left zero on the first call and copied unchanged
             // on later ones.
             programindex += 18;
