@@ -9,7 +9,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.IO;
 using System.Text;
-using Timer = System.Windows.Forms.Timer;
 
 namespace SerialPortTerminal
 {
@@ -208,7 +207,6 @@ namespace SerialPortTerminal
             // bytes actually read.
             string showstring = "<接收> [" + rbuf.Length.ToString() + "]" + Environment.NewLine + BitConverter.ToString(rbuf, 0, rbuf.Length).Replace('-', ' ');
             SetMyTextBoxValue(showstring);
-            var val1 = DORDERIX_RCV_FrameData.dorderix_DataBuffer;
             var val = DORDERIX_RCV_FrameData.dorderix_ErrorCode;
             //得到结果
             if (val == DORDERIX_ErrorCode.ALLOK)
@@ -387,22 +385,13 @@ namespace SerialPortTerminal
         private bool TCPSendDataToServer(System.Net.IPAddress ip, int iPortNo, byte[] send_dorderix_data)
         {
             this.mClientTCPIPConnectServer(ip, iPortNo);
-            Timer tmr = new Timer();
-            //设置间隔时间
-            tmr.Interval = 2000;
-            //开始计时
-            tmr.Enabled = true;
-            tmr.Start();
             Stopwatch waitWatch = Stopwatch.StartNew();
-            // The Stopwatch, not the Timer, bounds this wait to Interval (2000 ms). The Timer
-            // serves only as the holder of the interval value. The send then goes ahead after the
-            // wait, whether or not the socket has connected.
-            while ((mClientSocket.IsConnected == false) && (waitWatch.ElapsedMilliseconds < tmr.Interval)) //等Client连接上后退出循环,避免死循环
+            // The wait is bounded to 2000 ms. The send then goes ahead after the wait, whether or
+            // not the socket has connected.
+            while ((mClientSocket.IsConnected == false) && (waitWatch.ElapsedMilliseconds < 2000)) //等Client连接上后退出循环,避免死循环
             {
                 Application.DoEvents();
             }
-            tmr.Stop();
-            tmr.Enabled = false;
             mClientTCPIPSendData(send_dorderix_data);
             return true;
         }
@@ -457,19 +446,11 @@ namespace SerialPortTerminal
                         showstring = "<TCPIP:";
                         this.mClientTCPIPConnectServer(ip, iPortNo);
                         //等待连接
-                        Timer tmr = new Timer();
-                        //设置间隔时间
-                        tmr.Interval = 2000;
-                        //开始计时
-                        tmr.Enabled = true;
-                        tmr.Start();
                         Stopwatch waitWatch = Stopwatch.StartNew();
-                        while ((mClientSocket.IsConnected == false) && (waitWatch.ElapsedMilliseconds < tmr.Interval)) //等Client连接上后退出循环,避免死循环
+                        while ((mClientSocket.IsConnected == false) && (waitWatch.ElapsedMilliseconds < 2000)) //等Client连接上后退出循环,避免死循环
                         {
                             Application.DoEvents();
                         }
-                        tmr.Stop();
-                        tmr.Enabled = false;
                         mClientTCPIPSendData(send_dorderix_data);
                         break;
                     case DORDERIX_PORT.port_udp:
@@ -540,19 +521,11 @@ namespace SerialPortTerminal
                         showstring = "<TCPIP:";
                         this.mClientTCPIPConnectServer(ip, iPortNo);
                         //等待连接
-                        Timer tmr = new Timer();
-                        //设置间隔时间
-                        tmr.Interval = 2000;
-                        //开始计时
-                        tmr.Enabled = true;
-                        tmr.Start();
                         Stopwatch waitWatch = Stopwatch.StartNew();
-                        while ((mClientSocket.IsConnected == false) && (waitWatch.ElapsedMilliseconds < tmr.Interval)) //等Client连接上后退出循环,避免死循环
+                        while ((mClientSocket.IsConnected == false) && (waitWatch.ElapsedMilliseconds < 2000)) //等Client连接上后退出循环,避免死循环
                         {
                             Application.DoEvents();
                         }
-                        tmr.Stop();
-                        tmr.Enabled = false;
                         mClientTCPIPSendData(data);
                         break;
                     case DORDERIX_PORT.port_udp:
